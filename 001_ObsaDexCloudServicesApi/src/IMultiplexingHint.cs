@@ -1,0 +1,8 @@
+namespace ObsaDex.CloudServices.Api
+{
+	public interface IMultiplexingHint
+	{
+		string GetName();
+		string GetValue();
+	}
+}
