@@ -1,3 +1,5 @@
+using System.Security.Cryptography;
+
 namespace ObsaDex.CloudServices.Api.OAuth
 {
     /// <summary>

@@ -1,0 +1,9 @@
+namespace ObsaDex.CloudServices.Api.Apis.Library.Ramone
+{
+	/// <summary>
+	/// Named only in the Ramone interfaces' signatures.
+	/// </summary>
+	public class MediaTypeWriterRegistration
+	{
+	}
+}

@@ -1,0 +1,15 @@
+#pragma warning disable 1591
+
+namespace ObsaDex.CloudServices.Api.Apis.Presentation.Model
+{
+	/// <summary>
+	/// Which of a user's own media to list; an unset filter is not sent.
+	/// </summary>
+	public class GetOwnedVideosRequest
+	{
+		public string ObsaDexId { get; set; }
+		public int? Take { get; set; }
+		public string From { get; set; }
+		public bool? IsDownloadable { get; set; }
+	}
+}

@@ -1,0 +1,12 @@
+namespace ObsaDex.CloudServices.Api.Models.AssetService
+{
+	/// <summary>
+	/// A named collection of assets.
+	/// </summary>
+	public class AssetCollection
+	{
+		public string Name { get; set; }
+		public string Title { get; set; }
+		public string Description { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+namespace ObsaDex.CloudServices.Api.Models
+{
+	/// <summary>
+	/// One chunk of an upload: its position and its length in bytes.
+	/// </summary>
+	public class ChunkMetadata
+	{
+		public long Index { get; set; }
+		public int SizeInBytes { get; set; }
+	}
+}
