@@ -543,9 +543,9 @@ namespace ObsaDex.CloudServices.Api.Apis.Profile
 
         private void AddBodyParameter(IRestRequest request, UserProfile userProfile)
         {
-            // The serialized data is read back into a dictionary so array items go out as real
-            // JSON arrays, not as strings of JSON.
-            request.AddBody(JsonConvert.DeserializeObject<Dictionary<string, object>>(userProfile.DataAsJson()));
+            // The serialized data is sent as the body itself so array items go out as real JSON
+            // arrays, not as strings of JSON.
+            request.AddParameter("application/json", userProfile.DataAsJson(), ParameterType.RequestBody);
         }
     }
 

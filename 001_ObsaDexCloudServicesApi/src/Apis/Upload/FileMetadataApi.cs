@@ -58,13 +58,15 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 			// split.
 			request.AddParameter("ids", string.Join(",", ids), ParameterType.GetOrPost);
 			
-			var response = await _restClient.AuthenticateAndExecuteTaskAsync<List<MultipleMetadataResponse>>(request, _oauth2AccessTokenProvider).ConfigureAwait(false);
+			var response = await _restClient.AuthenticateAndExecuteTaskAsync(request, _oauth2AccessTokenProvider).ConfigureAwait(false);
 			
 			HandleErrorResponses(response, HttpStatusCode.OK);
 
 			// Items whose batch status is not Ok are dropped silently, so the result may be
-			// shorter than the ids given and its order follows the response.
-			return response.Data.Where(r => r.StatusCode == BatchItemResultStatusEnum.Ok).Select(r => r.Result).ToList();
+			// shorter than the ids given and its order follows the response. Read with Json.NET,
+			// as the single get is: RestSharp cannot build a Thumbnail, which has no parameterless
+			// constructor.
+			return JsonConvert.DeserializeObject<List<MultipleMetadataResponse>>(response.Content()).Where(r => r.StatusCode == BatchItemResultStatusEnum.Ok).Select(r => r.Result).ToList();
 		}
 
 		public Task SetAsync(string id, MetadataEntry metadata)

@@ -315,9 +315,7 @@ namespace ObsaDex.CloudServices.Api.Clients.Upload
 		{
 			if (string.IsNullOrWhiteSpace(destinationId))
 				throw new ArgumentException("DestinationId cannot be null or empty.", nameof(destinationId));
-			// This line checks destinationId a second time; publishId itself is passed on
-			// unchecked.
-			if (string.IsNullOrWhiteSpace(destinationId))
+			if (string.IsNullOrWhiteSpace(publishId))
 				throw new ArgumentException("PublishId cannot be null or empty.", nameof(publishId));
 
 			var newResult =
@@ -414,10 +412,16 @@ namespace ObsaDex.CloudServices.Api.Clients.Upload
 
 					Task task = Task.Run(async () =>
 					{
-						await localBatch.UploadToAsync(this.StorageApi).ConfigureAwait(false);
-						// Release is reached only when the upload succeeds; a failed batch keeps
-						// its slot, and the failure surfaces at WhenAll.
-						semaphore.Release();
+						// The slot is freed whether the upload succeeds or fails; a failure surfaces
+						// at WhenAll.
+						try
+						{
+							await localBatch.UploadToAsync(this.StorageApi).ConfigureAwait(false);
+						}
+						finally
+						{
+							semaphore.Release();
+						}
 					}, token);
 
 					tasks.Add(task);

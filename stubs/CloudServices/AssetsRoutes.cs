@@ -1,0 +1,132 @@
+// Part of the cloud services stand-in: the Assets routes, /api/v2 collections and assets (CollectionApi, AssetApi).
+namespace CloudServices
+{
+    public static class AssetsRoutes
+    {
+        public static void MapAssets(this WebApplication app, Store store)
+        {
+            var collections = new Dictionary<string, Collection>();
+            // Collection name -> its assets, in the order they were made.
+            var assets = new Dictionary<string, List<Asset>>();
+
+            var routes = app.MapGroup("/api/v2");
+
+            routes.MapGet("/collections", (HttpContext context) =>
+                Authorized(store, context, collections, () => Results.Json(collections.Values.ToList())));
+
+            routes.MapPost("/collections", (HttpContext context, Collection body) =>
+                Authorized(store, context, collections, () =>
+                {
+                    if (!collections.TryAdd(body.Name, body))
+                    {
+                        return Results.Conflict(new { code = "collection_exists" });
+                    }
+
+                    assets[body.Name] = new List<Asset>();
+                    return Results.Json(body);
+                }));
+
+            routes.MapDelete("/collections/{name}", (HttpContext context, string name) =>
+                Authorized(store, context, collections, () =>
+                {
+                    if (!collections.Remove(name))
+                    {
+                        return Store.NotFound(new { code = "collection_not_found" });
+                    }
+
+                    assets.Remove(name);
+                    return Results.Ok();
+                }));
+
+            routes.MapPost("/assets", (HttpContext context, Asset body) =>
+                Authorized(store, context, collections, () =>
+                {
+                    if (body.CollectionName == null || !assets.TryGetValue(body.CollectionName, out var inCollection))
+                    {
+                        return Store.NotFound(new { code = "collection_not_found" });
+                    }
+
+                    if (inCollection.Any(a => a.Name == body.Name))
+                    {
+                        return Results.Conflict(new { code = "asset_exists" });
+                    }
+
+                    body.Key = Guid.NewGuid().ToString("N");
+                    inCollection.Add(body);
+                    return Results.Json(body);
+                }));
+
+            // filter=Prop1,Prop2/Value keeps the assets where any listed field equals Value.
+            routes.MapGet("/assets/{collection}", (HttpContext context, string collection, string filter) =>
+                Authorized(store, context, collections, () =>
+                {
+                    if (!assets.TryGetValue(collection, out var inCollection))
+                    {
+                        return Store.NotFound(new { code = "collection_not_found" });
+                    }
+
+                    IEnumerable<Asset> result = inCollection;
+                    if (!string.IsNullOrEmpty(filter))
+                    {
+                        var slash = filter.IndexOf('/');
+                        var fields = (slash < 0 ? filter : filter.Substring(0, slash)).Split(',');
+                        var value = slash < 0 ? "" : filter.Substring(slash + 1);
+                        result = result.Where(a => fields.Any(f => Field(a, f) == value));
+                    }
+
+                    return Results.Json(result.ToList());
+                }));
+
+            routes.MapGet("/assets/{collection}/{key}", (HttpContext context, string collection, string key) =>
+                Authorized(store, context, collections, () =>
+                {
+                    var asset = assets.GetValueOrDefault(collection)?.FirstOrDefault(a => a.Key == key);
+                    return asset == null ? Store.NotFound(new { code = "asset_not_found" }) : Results.Json(asset);
+                }));
+
+            routes.MapDelete("/assets/{collection}/{key}", (HttpContext context, string collection, string key) =>
+                Authorized(store, context, collections, () =>
+                    assets.GetValueOrDefault(collection)?.RemoveAll(a => a.Key == key) > 0
+                        ? Results.Ok()
+                        : Store.NotFound(new { code = "asset_not_found" })));
+        }
+
+        /// <summary>Runs the action for a known bearer, one request at a time, or answers 401.</summary>
+        private static IResult Authorized(Store store, HttpContext context, object gate, Func<IResult> action)
+        {
+            if (store.Bearer(context) == null)
+            {
+                return Results.Unauthorized();
+            }
+
+            lock (gate)
+            {
+                return action();
+            }
+        }
+
+        private static string Field(Asset asset, string name) => name.ToLowerInvariant() switch
+        {
+            "key" => asset.Key,
+            "collectionname" => asset.CollectionName,
+            "name" => asset.Name,
+            "content" => asset.Content,
+            _ => null
+        };
+
+        public class Collection
+        {
+            public string Name { get; set; }
+            public string Title { get; set; }
+            public string Description { get; set; }
+        }
+
+        public class Asset
+        {
+            public string Key { get; set; }
+            public string CollectionName { get; set; }
+            public string Name { get; set; }
+            public string Content { get; set; }
+        }
+    }
+}
