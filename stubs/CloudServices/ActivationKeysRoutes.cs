@@ -5,19 +5,20 @@ namespace CloudServices
     {
         public static void MapActivationKeys(this WebApplication app, Store store)
         {
-            IResult Refuse(HttpContext context, int status, object body = null) =>
-                store.Bearer(context) == null ? Results.Unauthorized() : Results.Json(body ?? new { }, statusCode: status);
+            var keys = app.MapGroup("/v/1/key").AddEndpointFilter(store.RequireBearer);
+
+            IResult Refuse(int status, object body = null) => Results.Json(body ?? new { }, statusCode: status);
 
             // Adding a key, or asking about one: 406, the key is not acceptable.
-            app.MapMethods("/v/1/key/{obsaDexId}/{key}", new[] { "POST", "GET" }, (HttpContext context) =>
-                Refuse(context, StatusCodes.Status406NotAcceptable, new { code = "key_not_acceptable" }));
+            keys.MapMethods("{obsaDexId}/{key}", new[] { "POST", "GET" }, () =>
+                Refuse(StatusCodes.Status406NotAcceptable, new { code = "key_not_acceptable" }));
 
             // A user's keys: always none.
-            app.MapGet("/v/1/key/{obsaDexId}", (HttpContext context) => Refuse(context, StatusCodes.Status200OK));
+            keys.MapGet("{obsaDexId}", () => Refuse(StatusCodes.Status200OK));
 
             // Removing a key: there is none to remove.
-            app.MapDelete("/v/1/key/{obsaDexId}/{key}", (HttpContext context) =>
-                Refuse(context, StatusCodes.Status404NotFound, new { code = "key_not_found" }));
+            keys.MapDelete("{obsaDexId}/{key}", () =>
+                Refuse(StatusCodes.Status404NotFound, new { code = "key_not_found" }));
         }
     }
 }

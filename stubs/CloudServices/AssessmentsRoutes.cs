@@ -17,16 +17,11 @@ namespace CloudServices
                 assessments[seeded.Id] = seeded;
             }
 
-            var routes = app.MapGroup("/api/v2/assessment");
+            var routes = app.MapGroup("/api/v2/assessment").AddEndpointFilter(store.RequireBearer);
 
             routes.MapPost("/", (HttpContext context, CreateRequest body) =>
             {
                 var session = store.Bearer(context);
-                if (session == null)
-                {
-                    return Results.Unauthorized();
-                }
-
                 if (body.StorageMediaId == null || !store.Files.ContainsKey(body.StorageMediaId))
                 {
                     return Results.BadRequest(new { code = "storage_media_not_found" });
@@ -53,7 +48,7 @@ namespace CloudServices
             });
 
             routes.MapGet("/{id}", (HttpContext context, string id) =>
-                WithAssessment(store, context, assessments, id, assessment =>
+                WithAssessment(assessments, id, assessment =>
                 {
                     var links = Links(context, assessment.Id);
                     store.Files.TryGetValue(assessment.StorageMediaId ?? "", out var file);
@@ -72,19 +67,19 @@ namespace CloudServices
                     });
                 }));
 
-            routes.MapGet("/{id}/responses", (HttpContext context, string id) =>
-                WithAssessment(store, context, assessments, id, assessment => Results.Json(assessment.Responses)));
+            routes.MapGet("/{id}/responses", (string id) =>
+                WithAssessment(assessments, id, assessment => Results.Json(assessment.Responses)));
 
-            routes.MapGet("/{id}/reports/analytics", (HttpContext context, string id) =>
-                WithAssessment(store, context, assessments, id, assessment => Results.Json(new
+            routes.MapGet("/{id}/reports/analytics", (string id) =>
+                WithAssessment(assessments, id, assessment => Results.Json(new
                 {
                     usersWithCompleteView = assessment.Viewers.Where(v => v.PercentViewed >= 100),
                     usersWithAnyView = assessment.Viewers.Where(v => v.ViewCount > 0),
                     mediaDuration = assessment.MediaDuration ?? TimeSpan.Zero
                 })));
 
-            routes.MapGet("/{id}/reports/detailscsv", (HttpContext context, string id) =>
-                WithAssessment(store, context, assessments, id, assessment =>
+            routes.MapGet("/{id}/reports/detailscsv", (string id) =>
+                WithAssessment(assessments, id, assessment =>
                 {
                     var rows = assessment.Responses.SelectMany(r => r.Instances.Select(i => new object[]
                     {
@@ -93,8 +88,8 @@ namespace CloudServices
                     return Csv("Identifier,ObsaDexId,Email,DisplayName,Grade,StartTime,QuizFinishTime", rows);
                 }));
 
-            routes.MapGet("/{id}/reports/analyticscsv", (HttpContext context, string id) =>
-                WithAssessment(store, context, assessments, id, assessment =>
+            routes.MapGet("/{id}/reports/analyticscsv", (string id) =>
+                WithAssessment(assessments, id, assessment =>
                 {
                     var rows = assessment.Viewers.Select(v => new object[]
                     {
@@ -103,8 +98,8 @@ namespace CloudServices
                     return Csv("ObsaDexId,FirstName,LastName,PercentViewed,ViewCount", rows);
                 }));
 
-            routes.MapDelete("/{id}", (HttpContext context, string id, bool? keepAnalytics) =>
-                WithAssessment(store, context, assessments, id, assessment =>
+            routes.MapDelete("/{id}", (string id, bool? keepAnalytics) =>
+                WithAssessment(assessments, id, assessment =>
                 {
                     assessment.Deleted = true;
                     if (keepAnalytics != true)
@@ -115,8 +110,8 @@ namespace CloudServices
                     return Results.NoContent();
                 }));
 
-            routes.MapPut("/{id}", (HttpContext context, string id, JsonNode body) =>
-                WithAssessment(store, context, assessments, id, assessment =>
+            routes.MapPut("/{id}", (string id, JsonNode body) =>
+                WithAssessment(assessments, id, assessment =>
                 {
                     var owner = store.UserById(body?.GetValueKind() == JsonValueKind.String ? body.GetValue<string>() : null);
                     if (owner == null)
@@ -129,8 +124,8 @@ namespace CloudServices
                     return Results.Ok();
                 }));
 
-            routes.MapDelete("/{id}/responses", (HttpContext context, string id) =>
-                WithAssessment(store, context, assessments, id, assessment =>
+            routes.MapDelete("/{id}/responses", (string id) =>
+                WithAssessment(assessments, id, assessment =>
                 {
                     assessment.Responses.Clear();
                     assessment.Viewers.Clear();
@@ -138,15 +133,10 @@ namespace CloudServices
                 }));
         }
 
-        /// <summary>Runs the action on a live assessment, or answers 401, or 404 (with a code once deleted).</summary>
-        private static IResult WithAssessment(Store store, HttpContext context, Dictionary<string, Assessment> assessments,
-                                              string id, Func<Assessment, IResult> action)
+        /// <summary>Runs the action on a live assessment, or answers 404 (with a code once deleted).</summary>
+        private static IResult WithAssessment(Dictionary<string, Assessment> assessments, string id,
+                                              Func<Assessment, IResult> action)
         {
-            if (store.Bearer(context) == null)
-            {
-                return Results.Unauthorized();
-            }
-
             lock (assessments)
             {
                 if (!assessments.TryGetValue(id, out var assessment))

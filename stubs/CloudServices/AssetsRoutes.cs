@@ -9,13 +9,13 @@ namespace CloudServices
             // Collection name -> its assets, in the order they were made.
             var assets = new Dictionary<string, List<Asset>>();
 
-            var routes = app.MapGroup("/api/v2");
+            var routes = app.MapGroup("/api/v2").AddEndpointFilter(store.RequireBearer);
 
-            routes.MapGet("/collections", (HttpContext context) =>
-                Authorized(store, context, collections, () => Results.Json(collections.Values.ToList())));
+            routes.MapGet("/collections", () =>
+                Locked(collections, () => Results.Json(collections.Values.ToList())));
 
-            routes.MapPost("/collections", (HttpContext context, Collection body) =>
-                Authorized(store, context, collections, () =>
+            routes.MapPost("/collections", (Collection body) =>
+                Locked(collections, () =>
                 {
                     if (!collections.TryAdd(body.Name, body))
                     {
@@ -26,8 +26,8 @@ namespace CloudServices
                     return Results.Json(body);
                 }));
 
-            routes.MapDelete("/collections/{name}", (HttpContext context, string name) =>
-                Authorized(store, context, collections, () =>
+            routes.MapDelete("/collections/{name}", (string name) =>
+                Locked(collections, () =>
                 {
                     if (!collections.Remove(name))
                     {
@@ -38,8 +38,8 @@ namespace CloudServices
                     return Results.Ok();
                 }));
 
-            routes.MapPost("/assets", (HttpContext context, Asset body) =>
-                Authorized(store, context, collections, () =>
+            routes.MapPost("/assets", (Asset body) =>
+                Locked(collections, () =>
                 {
                     if (body.CollectionName == null || !assets.TryGetValue(body.CollectionName, out var inCollection))
                     {
@@ -57,8 +57,8 @@ namespace CloudServices
                 }));
 
             // filter=Prop1,Prop2/Value keeps the assets where any listed field equals Value.
-            routes.MapGet("/assets/{collection}", (HttpContext context, string collection, string filter) =>
-                Authorized(store, context, collections, () =>
+            routes.MapGet("/assets/{collection}", (string collection, string filter) =>
+                Locked(collections, () =>
                 {
                     if (!assets.TryGetValue(collection, out var inCollection))
                     {
@@ -77,28 +77,23 @@ namespace CloudServices
                     return Results.Json(result.ToList());
                 }));
 
-            routes.MapGet("/assets/{collection}/{key}", (HttpContext context, string collection, string key) =>
-                Authorized(store, context, collections, () =>
+            routes.MapGet("/assets/{collection}/{key}", (string collection, string key) =>
+                Locked(collections, () =>
                 {
                     var asset = assets.GetValueOrDefault(collection)?.FirstOrDefault(a => a.Key == key);
                     return asset == null ? Store.NotFound(new { code = "asset_not_found" }) : Results.Json(asset);
                 }));
 
-            routes.MapDelete("/assets/{collection}/{key}", (HttpContext context, string collection, string key) =>
-                Authorized(store, context, collections, () =>
+            routes.MapDelete("/assets/{collection}/{key}", (string collection, string key) =>
+                Locked(collections, () =>
                     assets.GetValueOrDefault(collection)?.RemoveAll(a => a.Key == key) > 0
                         ? Results.Ok()
                         : Store.NotFound(new { code = "asset_not_found" })));
         }
 
-        /// <summary>Runs the action for a known bearer, one request at a time, or answers 401.</summary>
-        private static IResult Authorized(Store store, HttpContext context, object gate, Func<IResult> action)
+        /// <summary>Runs the action one request at a time.</summary>
+        private static IResult Locked(object gate, Func<IResult> action)
         {
-            if (store.Bearer(context) == null)
-            {
-                return Results.Unauthorized();
-            }
-
             lock (gate)
             {
                 return action();

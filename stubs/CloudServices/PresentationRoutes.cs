@@ -66,21 +66,17 @@ namespace CloudServices
                 return Results.Json(Page(items, context).Select(MediaDto).ToList());
             }
 
-            IResult Authorized(HttpContext context, Func<Session, IResult> action)
+            IResult Locked(HttpContext context, Func<Session, IResult> action)
             {
-                var session = store.Bearer(context);
-                if (session == null)
-                {
-                    return Results.Unauthorized();
-                }
-
                 lock (gate)
                 {
-                    return action(session);
+                    return action(store.Bearer(context));
                 }
             }
 
-            app.MapPost("/api/v1/user", (HttpContext context, ProvisionRequest body) => Authorized(context, _ =>
+            var api = app.MapGroup("/api").AddEndpointFilter(store.RequireBearer);
+
+            api.MapPost("/v1/user", (HttpContext context, ProvisionRequest body) => Locked(context, _ =>
             {
                 Person person;
                 var status = StatusCodes.Status200OK;
@@ -113,21 +109,21 @@ namespace CloudServices
                 return Results.Json(person, statusCode: status);
             }));
 
-            app.MapGet("/api/v1/user/Profile", (HttpContext context) =>
-                Authorized(context, session => Results.Json(people[session.User.ObsaDexId])));
+            api.MapGet("/v1/user/Profile", (HttpContext context) =>
+                Locked(context, session => Results.Json(people[session.User.ObsaDexId])));
 
-            app.MapGet("/api/v1/user/{id}/ownedvideos", (HttpContext context, string id) => Authorized(context, _ =>
+            api.MapGet("/v1/user/{id}/ownedvideos", (HttpContext context, string id) => Locked(context, _ =>
                 people.ContainsKey(id)
                     ? MediaPage(media.Where(m => m.OwnerId == id), context)
                     : Store.NotFound(new { code = "user_not_found" })));
 
-            app.MapGet("/api/v1/user/{id}/groups", (HttpContext context, string id) => Authorized(context, _ =>
+            api.MapGet("/v1/user/{id}/groups", (HttpContext context, string id) => Locked(context, _ =>
                 people.ContainsKey(id)
                     ? Results.Json(Page(groups.Where(g => g.Members.Any(m => m.ObsaDexId == id)), context)
                         .Select(g => new { id = g.Id, name = g.Name }).ToList())
                     : Store.NotFound(new { code = "user_not_found" })));
 
-            app.MapGet("/api/v1/group/{id}/members", (HttpContext context, string id) => Authorized(context, _ =>
+            api.MapGet("/v1/group/{id}/members", (HttpContext context, string id) => Locked(context, _ =>
             {
                 var group = groups.FirstOrDefault(g => g.Id == id);
                 return group == null
@@ -142,8 +138,8 @@ namespace CloudServices
                     }).ToList());
             }));
 
-            app.MapPost("/api/v1/group/{id}/members", (HttpContext context, string id, MemberRequest body) =>
-                Authorized(context, _ =>
+            api.MapPost("/v1/group/{id}/members", (HttpContext context, string id, MemberRequest body) =>
+                Locked(context, _ =>
                 {
                     var group = groups.FirstOrDefault(g => g.Id == id);
                     var person = ByEmail(body.EmailAddress);
@@ -161,7 +157,7 @@ namespace CloudServices
                     return Results.Ok();
                 }));
 
-            app.MapGet("/api/v1/group/{id}/media", (HttpContext context, string id) => Authorized(context, _ =>
+            api.MapGet("/v1/group/{id}/media", (HttpContext context, string id) => Locked(context, _ =>
             {
                 var group = groups.FirstOrDefault(g => g.Id == id);
                 return group == null
@@ -169,8 +165,8 @@ namespace CloudServices
                     : MediaPage(group.MediaHashes.Select(h => media.First(m => m.Hash == h)), context);
             }));
 
-            app.MapMethods("/api/v1/group/{id}/videos", new[] { "POST", "DELETE" },
-                (HttpContext context, string id, [FromBody] MediaHashRequest body) => Authorized(context, _ =>
+            api.MapMethods("/v1/group/{id}/videos", new[] { "POST", "DELETE" },
+                (HttpContext context, string id, [FromBody] MediaHashRequest body) => Locked(context, _ =>
                 {
                     var group = groups.FirstOrDefault(g => g.Id == id);
                     if (group == null)
@@ -192,8 +188,8 @@ namespace CloudServices
                     return Results.NoContent();
                 }));
 
-            app.MapPost("/api/v1/folder/{parentHash?}", (HttpContext context, string parentHash, FolderRequest body) =>
-                Authorized(context, session =>
+            api.MapPost("/v1/folder/{parentHash?}", (HttpContext context, string parentHash, FolderRequest body) =>
+                Locked(context, session =>
                 {
                     var ownerId = body.ObsaDexId ?? session.User.ObsaDexId;
                     if (!people.ContainsKey(ownerId))
@@ -212,7 +208,7 @@ namespace CloudServices
                     return Results.Json(FolderDto(folder), statusCode: StatusCodes.Status201Created);
                 }));
 
-            app.MapGet("/api/v1/folder/root", (HttpContext context, string userId) => Authorized(context, session =>
+            api.MapGet("/v1/folder/root", (HttpContext context, string userId) => Locked(context, session =>
             {
                 var ownerId = userId ?? session.User.ObsaDexId;
                 return people.ContainsKey(ownerId)
@@ -220,13 +216,13 @@ namespace CloudServices
                     : Store.NotFound(new { code = "user_not_found" });
             }));
 
-            app.MapGet("/api/v1/entitlements", (HttpContext context, string items) => Authorized(context, session =>
+            api.MapGet("/v1/entitlements", (HttpContext context, string items) => Locked(context, session =>
                 Results.Json((items ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).Distinct().ToDictionary(
                     item => item, item => session.User.Entitlements.GetValueOrDefault(item, "disabled")))));
 
             app.MapGet("/api/v1/instanceinformation", () => Results.Json(store.Seed["instance"]));
 
-            app.MapPost("/api/v3/media", (HttpContext context, MediaRequest body) => Authorized(context, session =>
+            api.MapPost("/v3/media", (HttpContext context, MediaRequest body) => Locked(context, session =>
             {
                 if (body.MediaFileId != null && !store.Files.ContainsKey(body.MediaFileId))
                 {
@@ -248,13 +244,13 @@ namespace CloudServices
                 return Results.Json(MediaDto(item), statusCode: StatusCodes.Status201Created);
             }));
 
-            app.MapGet("/api/v3/media/{hash}", (HttpContext context, string hash) => Authorized(context, _ =>
+            api.MapGet("/v3/media/{hash}", (HttpContext context, string hash) => Locked(context, _ =>
             {
                 var item = media.FirstOrDefault(m => m.Hash == hash);
                 return item == null ? Store.NotFound(new { code = "media_not_found" }) : Results.Json(MediaDto(item));
             }));
 
-            app.MapPut("/api/v3/media/{hash}", (HttpContext context, string hash, MediaRequest body) => Authorized(context, _ =>
+            api.MapPut("/v3/media/{hash}", (HttpContext context, string hash, MediaRequest body) => Locked(context, _ =>
             {
                 var item = media.FirstOrDefault(m => m.Hash == hash);
                 if (item == null)
@@ -272,7 +268,7 @@ namespace CloudServices
                 return Results.Accepted();
             }));
 
-            app.MapDelete("/api/v3/media/{hash}", (HttpContext context, string hash) => Authorized(context, _ =>
+            api.MapDelete("/v3/media/{hash}", (HttpContext context, string hash) => Locked(context, _ =>
             {
                 if (media.RemoveAll(m => m.Hash == hash) == 0)
                 {

@@ -18,7 +18,7 @@ namespace CloudServices
                 };
             }
 
-            var routes = app.MapGroup("/api/v1/profiles");
+            var routes = app.MapGroup("/api/v1/profiles").AddEndpointFilter(store.RequireBearer);
 
             routes.MapPost("/{id}/{name}", (HttpContext context, string id, string name, JsonObject body) =>
                 WithUser(store, context, id, userId =>
@@ -61,13 +61,8 @@ namespace CloudServices
                     }
                 }));
 
-            routes.MapPost("/", (HttpContext context, Lookup body) =>
+            routes.MapPost("/", (Lookup body) =>
             {
-                if (store.Bearer(context) == null)
-                {
-                    return Results.Unauthorized();
-                }
-
                 var users = body.ObsaDexIds != null
                     ? Split(body.ObsaDexIds).Select(store.UserById).ToList()
                     : Split(body.EmailAddresses).Select(store.UserByEmail).ToList();
@@ -112,16 +107,10 @@ namespace CloudServices
                 }));
         }
 
-        /// <summary>Runs the action for the user the path names (`me` is the bearer's), or answers 401 / 404.</summary>
+        /// <summary>Runs the action for the user the path names (`me` is the bearer's), or answers 404.</summary>
         private static IResult WithUser(Store store, HttpContext context, string id, Func<string, IResult> action)
         {
-            var session = store.Bearer(context);
-            if (session == null)
-            {
-                return Results.Unauthorized();
-            }
-
-            var user = string.Equals(id, "me", StringComparison.OrdinalIgnoreCase) ? session.User : store.UserById(id);
+            var user = string.Equals(id, "me", StringComparison.OrdinalIgnoreCase) ? store.Bearer(context).User : store.UserById(id);
             return user == null ? Store.NotFound(new { code = "user_not_found" }) : action(user.ObsaDexId);
         }
 

@@ -10,20 +10,15 @@ namespace CloudServices
             var answers = store.Seed["surveyResponses"]?.Deserialize<List<SurveyAnswer>>(Store.Json) ?? new();
 
             app.MapGet("/api/v1/survey/{surveyId}/{obsaDexId}",
-                (HttpContext context, string surveyId, string obsaDexId, string product) =>
+                (string surveyId, string obsaDexId, string product) =>
                 {
-                    if (store.Bearer(context) == null)
-                    {
-                        return Results.Unauthorized();
-                    }
-
                     var matching = answers.Where(a => a.SurveyId == surveyId && a.ObsaDexId == obsaDexId &&
                                                       string.Equals(a.Product, product, StringComparison.OrdinalIgnoreCase))
                                           .ToList();
                     return matching.Count == 0
                         ? Store.NotFound(new { code = "survey_responses_not_found" })
                         : Results.Json(new { surveyId, surveyResponses = matching });
-                });
+                }).AddEndpointFilter(store.RequireBearer);
         }
 
         public class SurveyAnswer
