@@ -1,9 +1,6 @@
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading.Tasks;
 using ObsaDex.CloudServices.Api.Apis.Assessment;
-using ObsaDex.CloudServices.Api.Clients.Upload;
 using ObsaDex.CloudServices.Api.Models;
 using Xunit;
 
@@ -21,8 +18,7 @@ namespace ObsaDex.Tests
         public async Task AssessmentIsCreatedForAnUploadHandedOverAndDeleted()
         {
             var signIn = _fixture.SignIn();
-            var file = await new StorageClientFactory(_fixture.Address).Create(signIn)
-                .UploadAndCompleteAsync(new MemoryStream(Encoding.UTF8.GetBytes("quiz video")), "quiz.mp4");
+            var file = await Uploads.UploadAsync(_fixture, Uploads.Bytes(10), "quiz.mp4");
             var api = new AssessmentApi(signIn, _fixture.Address);
 
             var created = await api.CreateAssessmentAsync(new CreateAssessmentModel

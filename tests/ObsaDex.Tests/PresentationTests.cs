@@ -70,8 +70,7 @@ namespace ObsaDex.Tests
             var signIn = _fixture.SignIn();
             var groups = _factory.CreateGroupApi(signIn);
             var media = _factory.CreateMediaApi(signIn);
-            var file = await new StorageClientFactory(_fixture.Address).Create(signIn)
-                .UploadAndCompleteAsync(new MemoryStream(Encoding.UTF8.GetBytes("demo")), "demo.mp4");
+            var file = await Uploads.UploadAsync(_fixture, Uploads.Bytes(10), "demo.mp4");
             var demo = await media.CreateAsync(new CreateMediaRequest { Title = "Demo", MediaFileId = file.Id });
 
             var mine = await _factory.CreateUserApi(signIn).GetGroupsAsync(new GetUserGroupsRequest { Take = 1, From = "1" });
