@@ -61,7 +61,7 @@ namespace CloudServices
                         createDate = assessment.CreateDate,
                         editUrl = links.Edit,
                         resultsUrl = links.Results,
-                        mediaUrl = file == null ? null : $"{Address(context)}/content/{file.Id}/{file.FileName}",
+                        mediaUrl = file == null ? null : Store.ContentUrl(context.Request, file),
                         requireUserId = assessment.RequireUserId,
                         duration = assessment.MediaDuration
                     });

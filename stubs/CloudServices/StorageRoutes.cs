@@ -42,7 +42,7 @@ namespace CloudServices
                 {
                     if (body.TargetId != null && !store.SharedStorageIds.Contains(body.TargetId))
                         return Store.NotFound(new { code = "shared_storage_id_not_found" });
-                    file = new StoredFile { Id = NewId(), FileName = body.FileName, ObsaDexId = owner, TargetId = body.TargetId };
+                    file = new StoredFile { Id = NewId(), FileName = body.FileName, ObsaDexId = owner };
                 }
                 store.Files[file.Id] = file;
                 return Results.Ok(new { fileId = file.Id, fileUri = Store.ContentUrl(context.Request, file) });
@@ -54,8 +54,7 @@ namespace CloudServices
                     return Store.NotFound();
                 var file = new StoredFile
                 {
-                    Id = NewId(), FileName = body.FileName, ObsaDexId = store.Bearer(context).User.ObsaDexId,
-                    TargetId = body.TargetId, ParentId = id, Type = type
+                    Id = NewId(), FileName = body.FileName, ObsaDexId = store.Bearer(context).User.ObsaDexId, ParentId = id
                 };
                 store.Files[file.Id] = file;
                 return Results.Ok(new { fileId = file.Id, fileUri = Store.ContentUrl(context.Request, file) });

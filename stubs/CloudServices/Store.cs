@@ -99,15 +99,13 @@ namespace CloudServices
         public string Id { get; set; }
         public string FileName { get; set; }
         public string ObsaDexId { get; set; }
-        public string TargetId { get; set; }
         public byte[] Content { get; set; } = Array.Empty<byte>();
         public bool IsComplete { get; set; }
         public DateTime UploadDateTime { get; set; } = DateTime.UtcNow;
         public long ViewCount;
 
-        /// <summary>The file a supporting file belongs to, and its type (thumbnail, xmp, encodedMedia).</summary>
+        /// <summary>The file a supporting file (thumbnail, xmp, encodedMedia) belongs to.</summary>
         public string ParentId { get; set; }
-        public string Type { get; set; }
 
         /// <summary>Uploaded chunks by index, until the file is completed.</summary>
         public ConcurrentDictionary<long, byte[]> Chunks { get; } = new();
@@ -117,7 +115,7 @@ namespace CloudServices
         public ConcurrentDictionary<string, byte[]> Thumbnails { get; } = new();
     }
 
-    public record SignInGrant(User User, bool DomainRestricted, string Restriction);
+    public record SignInGrant(User User);
 
     public class Destination
     {

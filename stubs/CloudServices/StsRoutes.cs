@@ -45,12 +45,10 @@ namespace CloudServices
                 });
             });
 
-            app.MapPost("/OAuth/2/31-V2/SignInToken", async (HttpContext context) =>
+            app.MapPost("/OAuth/2/31-V2/SignInToken", (HttpContext context) =>
             {
-                var form = context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : FormCollection.Empty;
                 var token = NewToken();
-                store.SignInTokens[token] = new SignInGrant(store.Bearer(context).User,
-                    form["domain_restricted_session"] == "true", form["session_authorization_restriction"]);
+                store.SignInTokens[token] = new SignInGrant(store.Bearer(context).User);
                 return Results.Created((string)null, new { signInToken = token, expiresIn = 300 });
             }).AddEndpointFilter(store.RequireBearer);
         }

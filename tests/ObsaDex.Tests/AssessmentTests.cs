@@ -18,7 +18,7 @@ namespace ObsaDex.Tests
         public async Task AssessmentIsCreatedForAnUploadHandedOverAndDeleted()
         {
             var signIn = _fixture.SignIn();
-            var file = await Uploads.UploadAsync(_fixture, Uploads.Bytes(10), "quiz.mp4");
+            var file = await Uploads.UploadAsync(_fixture, Uploads.Bytes(10), "my lesson #1.mp4");
             var api = new AssessmentApi(signIn, _fixture.Address);
 
             var created = await api.CreateAssessmentAsync(new CreateAssessmentModel
@@ -31,6 +31,7 @@ namespace ObsaDex.Tests
             await api.TransferAssessmentOwnershipAsync(created.Id, bobId);
 
             Assert.Equal("Week 1", read.Title);
+            Assert.Equal(Uploads.Bytes(10), await Uploads.DownloadAsync(read.MediaUrl));
             Assert.Equal((await signIn.GetAccessTokenAsync()).ObsadexId, read.ObsaDexId);
             Assert.Equal(bobId, (await api.GetAssessmentAsync(created.Id)).ObsaDexId);
             Assert.True(await api.DeleteAssessmentAsync(created.Id, keepAnalytics: false));

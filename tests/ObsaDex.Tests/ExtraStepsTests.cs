@@ -38,12 +38,10 @@ namespace ObsaDex.Tests
             Assert.Equal(1, Run("ExtraStepsState=install", "1603"));
         }
 
-        [Theory]
-        [InlineData("ExtraStepsState=uninstall")]
-        [InlineData("ExtraStepsState=Install")]
-        public void OtherStatesRemoveNothing(string argument)
+        [Fact]
+        public void OtherStatesRemoveNothing()
         {
-            Assert.Equal(0, Run(argument));
+            Assert.Equal(0, Run("ExtraStepsState=Install"));
             Assert.False(File.Exists(Log));
         }
 

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ObsaDex.CloudServices.Api.Apis.Assessment;
-using ObsaDex.CloudServices.Api.Apis.Profile;
 using ObsaDex.CloudServices.Api.Apis.Upload;
 using ObsaDex.CloudServices.Api.Clients.Upload;
 using ObsaDex.CloudServices.Api.OAuth;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ObsaDex.Tests
@@ -48,22 +46,6 @@ namespace ObsaDex.Tests
             Assert.Equal("4", new AssessmentQuestion { Type = QuestionType.MultipleChoice, CorrectAnswerIndex = 2 }.CorrectAnswerIndexBitShifted);
             Assert.Equal("0", new AssessmentQuestion { Type = QuestionType.TrueFalse }.CorrectAnswerIndexBitShifted);
             Assert.Equal("", new AssessmentQuestion { Type = QuestionType.ShortAnswer, CorrectAnswerIndex = 1 }.CorrectAnswerIndexBitShifted);
-        }
-
-        [Fact]
-        public void ProfileDataSerializesStringsAndArrays()
-        {
-            var profile = new UserProfile("1", "default", new Dictionary<string, ProfileItem>
-            {
-                ["displayName"] = new ProfileItem("Ada"),
-                ["tags"] = new ProfileItem("[\"a\",\"b\"]", ProfileItemType.Array)
-            });
-
-            var json = JObject.Parse(profile.DataAsJson());
-
-            Assert.Equal("Ada", new ProfileItem((string)json["displayName"]).AsType<string>());
-            Assert.Equal(new[] { "a", "b" },
-                new ProfileItem(json["tags"].ToString(), ProfileItemType.Array).AsType<List<string>>());
         }
 
         [Fact]

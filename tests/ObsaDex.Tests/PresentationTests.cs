@@ -109,11 +109,11 @@ namespace ObsaDex.Tests
         [Fact]
         public async Task EntitlementsAndInstanceInformation()
         {
-            var entitlements = await _factory.CreateEntitlementsApi(_fixture.SignIn()).GetEntitlementsAsync(new[] { "camtasia", "snagit" });
+            var entitlements = await _factory.CreateEntitlementsApi(_fixture.SignIn()).GetEntitlementsAsync(new[] { "editor", "recorder" });
             var instance = await _factory.CreateInstanceApi().GetServerInformationAsync();
 
-            Assert.Equal(EntitlementsApiConstants.Enabled, entitlements["camtasia"]);
-            Assert.Equal(EntitlementsApiConstants.Disabled, entitlements["snagit"]);
+            Assert.Equal(EntitlementsApiConstants.Enabled, entitlements["editor"]);
+            Assert.Equal(EntitlementsApiConstants.Disabled, entitlements["recorder"]);
             Assert.False(string.IsNullOrEmpty(instance.ClientId));
         }
     }

@@ -19,11 +19,11 @@ namespace ObsaDex.Tests
             var signIn = _fixture.SignIn();
             var adaId = (await signIn.GetAccessTokenAsync()).ObsadexId;
 
-            var answers = await new SurveyApi(signIn, _fixture.ApiConfig).GetSurveyResponsesAsync("camtasia", adaId, "onboarding");
+            var answers = await new SurveyApi(signIn, _fixture.ApiConfig).GetSurveyResponsesAsync("editor", adaId, "onboarding");
 
             Assert.Equal("onboarding", answers.SurveyId);
             Assert.Equal(new[] { "A colleague", "Training videos" }, answers.SurveyResponses.Select(r => r.AnswerText));
-            Assert.All(answers.SurveyResponses, r => Assert.Equal("camtasia", r.Product));
+            Assert.All(answers.SurveyResponses, r => Assert.Equal("editor", r.Product));
         }
 
         [Fact]
@@ -33,7 +33,7 @@ namespace ObsaDex.Tests
             var adaId = (await signIn.GetAccessTokenAsync()).ObsadexId;
             var api = new SurveyApi(signIn, _fixture.ApiConfig);
 
-            var none = await api.GetSurveyResponsesAsync("camtasia", adaId, "no-such-survey");
+            var none = await api.GetSurveyResponsesAsync("editor", adaId, "no-such-survey");
 
             Assert.Equal("no-such-survey", none.SurveyId);
             Assert.Empty(none.SurveyResponses);
