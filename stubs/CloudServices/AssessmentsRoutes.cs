@@ -29,7 +29,7 @@ namespace CloudServices
 
                 var assessment = new Assessment
                 {
-                    Id = Guid.NewGuid().ToString("N"),
+                    Id = Store.NewId(),
                     Title = body.Title,
                     Email = body.Email ?? session.User.Email,
                     ObsaDexId = session.User.ObsaDexId,
@@ -176,10 +176,8 @@ namespace CloudServices
             return text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0 ? $"\"{text.Replace("\"", "\"\"")}\"" : text;
         }
 
-        private static string Address(HttpContext context) => $"{context.Request.Scheme}://{context.Request.Host}";
-
         private static (string Edit, string Results) Links(HttpContext context, string id) =>
-            ($"{Address(context)}/assessments/{id}/edit", $"{Address(context)}/assessments/{id}/results");
+            ($"{Store.Address(context.Request)}/assessments/{id}/edit", $"{Store.Address(context.Request)}/assessments/{id}/results");
 
         public class CreateRequest
         {
@@ -187,8 +185,6 @@ namespace CloudServices
             public string Title { get; set; }
             public string Email { get; set; }
             public bool GatherViewersIdentity { get; set; }
-            public string ShareUrl { get; set; }
-            public string EmbedUrl { get; set; }
         }
 
         public class Assessment

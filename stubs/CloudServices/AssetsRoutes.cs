@@ -51,7 +51,7 @@ namespace CloudServices
                         return Results.Conflict(new { code = "asset_exists" });
                     }
 
-                    body.Key = Guid.NewGuid().ToString("N");
+                    body.Key = Store.NewId();
                     inCollection.Add(body);
                     return Results.Json(body);
                 }));

@@ -28,12 +28,12 @@ namespace CloudServices
                     return Store.NotFound();
                 var publish = new Publish
                 {
-                    Id = Guid.NewGuid().ToString("N"), DestinationId = id, Name = body.Name ?? file.FileName,
+                    Id = Store.NewId(), DestinationId = id, Name = body.Name ?? file.FileName,
                     Type = "File", Folder = body.Folder ?? "", ContentUrl = Store.ContentUrl(context.Request, file),
                     Content = file.Content
                 };
                 store.Publishes[publish.Id] = publish;
-                var job = new Job(Guid.NewGuid().ToString("N"), "Completed", publish.Id);
+                var job = new Job(Store.NewId(), "Completed", publish.Id);
                 store.Jobs[job.Id] = job;
                 return Results.Accepted((string)null, new { jobId = job.Id });
             });
@@ -64,6 +64,6 @@ namespace CloudServices
         private static object Detail(Publish publish) =>
             new { publish.Id, publish.Name, publish.Type, publish.Folder, publish.ContentUrl };
 
-        public record PutFileRequest(string DestinationId, string FileId, string Name, string Folder);
+        public record PutFileRequest(string FileId, string Name, string Folder);
     }
 }

@@ -92,7 +92,7 @@ namespace CloudServices
                 {
                     person = new Person
                     {
-                        ObsaDexId = Guid.NewGuid().ToString("N"),
+                        ObsaDexId = Store.NewId(),
                         EmailAddress = body.EmailAddress,
                         DisplayName = body.DisplayName ?? body.EmailAddress
                     };
@@ -290,7 +290,7 @@ namespace CloudServices
         private static bool IsDownloadable(Store store, Media item) =>
             item.StorageFileId != null && store.Files.TryGetValue(item.StorageFileId, out var file) && file.IsComplete;
 
-        private static string NewHash() => Guid.NewGuid().ToString("N").Substring(0, 12);
+        private static string NewHash() => Store.NewId().Substring(0, 12);
 
         public class Person
         {

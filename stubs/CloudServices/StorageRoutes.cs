@@ -42,7 +42,7 @@ namespace CloudServices
                 {
                     if (body.TargetId != null && !store.SharedStorageIds.Contains(body.TargetId))
                         return Store.NotFound(new { code = "shared_storage_id_not_found" });
-                    file = new StoredFile { Id = NewId(), FileName = body.FileName, ObsaDexId = owner };
+                    file = new StoredFile { Id = Store.NewId(), FileName = body.FileName, ObsaDexId = owner };
                 }
                 store.Files[file.Id] = file;
                 return Results.Ok(new { fileId = file.Id, fileUri = Store.ContentUrl(context.Request, file) });
@@ -54,7 +54,7 @@ namespace CloudServices
                     return Store.NotFound();
                 var file = new StoredFile
                 {
-                    Id = NewId(), FileName = body.FileName, ObsaDexId = store.Bearer(context).User.ObsaDexId, ParentId = id
+                    Id = Store.NewId(), FileName = body.FileName, ObsaDexId = store.Bearer(context).User.ObsaDexId, ParentId = id
                 };
                 store.Files[file.Id] = file;
                 return Results.Ok(new { fileId = file.Id, fileUri = Store.ContentUrl(context.Request, file) });
@@ -125,9 +125,7 @@ namespace CloudServices
         }
 
         private static StoredFile Complete(string fileName, string owner, byte[] content) =>
-            new() { Id = NewId(), FileName = fileName, ObsaDexId = owner, Content = content, IsComplete = true };
-
-        private static string NewId() => Guid.NewGuid().ToString("N");
+            new() { Id = Store.NewId(), FileName = fileName, ObsaDexId = owner, Content = content, IsComplete = true };
 
         private static object Metadata(HttpContext context, StoredFile file) => new
         {

@@ -71,8 +71,12 @@ namespace CloudServices
             ContentFolder(request, file) + Uri.EscapeDataString(file.FileName);
 
         /// <summary>The folder of a file's content, where its thumbnails are served too; ends in a slash.</summary>
-        public static string ContentFolder(HttpRequest request, StoredFile file) =>
-            $"{request.Scheme}://{request.Host}/content/{file.Id}/";
+        public static string ContentFolder(HttpRequest request, StoredFile file) => $"{Address(request)}/content/{file.Id}/";
+
+        /// <summary>The address the request came to, without a trailing slash.</summary>
+        public static string Address(HttpRequest request) => $"{request.Scheme}://{request.Host}";
+
+        public static string NewId() => Guid.NewGuid().ToString("N");
 
         /// <summary>A 404 whose body is JSON.</summary>
         public static IResult NotFound(object body = null) => Results.NotFound(body ?? new { });

@@ -12,9 +12,9 @@ namespace CloudServices
                 var form = await context.Request.ReadFormAsync();
                 var user = form["grant_type"].ToString() switch
                 {
-                    "password" => store.Users.FirstOrDefault(u =>
-                        string.Equals(u.Email, form["username"], StringComparison.OrdinalIgnoreCase) &&
-                        u.Password == form["password"]),
+                    "password" => store.UserByEmail(form["username"]) is { } known && known.Password == form["password"]
+                        ? known
+                        : null,
                     "authorization_code" => store.Users.FirstOrDefault(u => u.AuthCode != null && u.AuthCode == form["code"]),
                     "signin_token" => store.SignInTokens.TryRemove(form["signin_token"].ToString(), out var grant)
                         ? grant.User
