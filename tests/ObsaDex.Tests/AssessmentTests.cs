@@ -62,6 +62,18 @@ namespace ObsaDex.Tests
         }
 
         [Fact]
+        public void QuestionsWithTheSameAnswersAreEqual()
+        {
+            AssessmentQuestion Question() => new AssessmentQuestion
+            {
+                Id = 1, Type = QuestionType.MultipleChoice, Text = "2 + 2?", CorrectAnswerIndex = 0,
+                Answers = { new AssessmentAnswer { AnswerText = "4" }, new AssessmentAnswer { AnswerText = "5" } }
+            };
+
+            Assert.True(Question().Equals(Question()));
+        }
+
+        [Fact]
         public async Task UnknownAssessmentThrowsNotFound()
         {
             var api = new AssessmentApi(_fixture.SignIn(), _fixture.Address);

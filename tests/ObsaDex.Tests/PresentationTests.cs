@@ -55,6 +55,7 @@ namespace ObsaDex.Tests
             Assert.Equal(file.Id, completed.StorageFileId);
             Assert.Equal(MediaPrivacy.Unlisted, completed.Privacy);
             Assert.NotNull(completed.UploadDateTime);
+            Assert.False(completed.Equals((BaseMediaDto)null));
             Assert.Equal("Talk", (await users.GetOwnedVideosAsync(new GetOwnedVideosRequest { IsDownloadable = true })).Single().Title);
             Assert.Equal("Draft", (await users.GetOwnedVideosAsync(new GetOwnedVideosRequest { IsDownloadable = false })).Single().Title);
             Assert.Equal("Draft", (await users.GetOwnedVideosAsync(new GetOwnedVideosRequest { ObsaDexId = "me", Take = 1, From = "1" })).Single().Title);

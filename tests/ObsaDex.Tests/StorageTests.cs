@@ -132,6 +132,32 @@ namespace ObsaDex.Tests
 
             await Assert.ThrowsAsync<InvalidCloudFileException>(() => upload.WaitAsync(TimeSpan.FromSeconds(30)));
         }
+
+        [Fact]
+        public async Task ChunksFromStreamsThatReadInPiecesArriveWhole()
+        {
+            var client = Client();
+            var bytes = Uploads.Bytes(30);
+            var fileId = (await client.NewUploadAsync("pieces.bin")).FileId;
+            var chunks = Enumerable.Range(0, 3).Select(i => new ChunkMetadata { Index = i, SizeInBytes = 10 }).ToList();
+
+            await client.StorageApi.UploadFileChunkAsync(fileId, 0, new ThreeBytesAtATime(bytes, 0), 10);
+            await client.StorageApi.UploadFileChunkMultipleAsync(fileId, chunks.Skip(1).ToDictionary(
+                c => c, c => (IReadOnlyStreamWrap)new ThreeBytesAtATime(bytes, (int)c.Index * 10)));
+            var file = await client.CompleteAsync("pieces.bin", fileId, chunks);
+
+            Assert.Equal(bytes, await Uploads.DownloadAsync(file.ContentUrl));
+        }
+
+        /// <summary>A stream that, like a network stream, answers a read with fewer bytes than asked.</summary>
+        private class ThreeBytesAtATime : IReadOnlyStreamWrap
+        {
+            private readonly MemoryStream _stream;
+
+            public ThreeBytesAtATime(byte[] bytes, int offset) => _stream = new MemoryStream(bytes, offset, bytes.Length - offset);
+
+            public int Read(byte[] buffer, int offset, int count) => _stream.Read(buffer, offset, Math.Min(count, 3));
+        }
     }
 
     /// <summary>Uploads and downloads that the service tests share.</summary>

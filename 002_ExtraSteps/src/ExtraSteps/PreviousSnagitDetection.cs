@@ -78,13 +78,16 @@ namespace ExtraSteps
                                           Verb = "runas"
                                       }
                                   };
-                    process.Start();
-                    process.WaitForExit();
+                    using (process)
+                    {
+                        process.Start();
+                        process.WaitForExit();
 
-                    // Any non-zero msiexec code, including success-with-reboot codes, is treated
-                    // as failure.
-                    if (process.ExitCode != 0)
-                        return false;
+                        // Any non-zero msiexec code, including success-with-reboot codes, is treated
+                        // as failure.
+                        if (process.ExitCode != 0)
+                            return false;
+                    }
                 }
             }
             catch (Exception)

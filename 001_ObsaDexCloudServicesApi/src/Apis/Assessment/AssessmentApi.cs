@@ -211,9 +211,10 @@ namespace ObsaDex.CloudServices.Api.Apis.Assessment
                 _accessTokenProvider).ConfigureAwait(false);
 
             // A 404 whose JSON body carries a non-empty "code" means the assessment is already
-            // gone, and this returns false instead of throwing. A 404 with a non-JSON body makes
-            // JObject.Parse throw.
+            // gone, and this returns false instead of throwing. A 404 with no JSON object body is
+            // not parsed.
             if (response.StatusCode == HttpStatusCode.NotFound
+                && RestResponseExtensions.Content(response).TrimStart().StartsWith("{")
                 && !string.IsNullOrEmpty(Newtonsoft.Json.Linq.JObject.Parse(RestResponseExtensions.Content(response))
                     .Value<string>("code")))
             {

@@ -50,7 +50,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Assessment
 		}
 
 		/// <summary>
-		/// Answers are compared in order, so the same answers reordered make the questions unequal.
+		/// Answers are compared by text in order, so the same answers reordered make the questions unequal.
 		/// Answers must be non-null on both sides.
 		/// </summary>
 		public bool Equals( AssessmentQuestion other )
@@ -61,7 +61,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Assessment
 				&& Type == other.Type
 				&& ElapsedTimeMilliseconds == other.ElapsedTimeMilliseconds
 				&& string.Equals( Text, other.Text )
-				&& Answers.SequenceEqual( other.Answers )
+				&& Answers.Select( a => a?.AnswerText ).SequenceEqual( other.Answers.Select( a => a?.AnswerText ) )
 				&& CorrectAnswerIndex == other.CorrectAnswerIndex
 				&& IsDeleted.Equals( other.IsDeleted );
 		}

@@ -226,9 +226,11 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 			{
 				var data = new byte[sizeInBytes];
 
-				// The return value of Read is ignored; a short read still writes sizeInBytes
-				// bytes, padding the end with zeros.
-				stream.Read(data, 0, sizeInBytes);
+				// Read may return fewer bytes than asked, so it reads until the chunk is full or
+				// the stream ends.
+				int totalRead = 0, read;
+				while (totalRead < sizeInBytes && (read = stream.Read(data, totalRead, sizeInBytes - totalRead)) > 0)
+					totalRead += read;
 				s.Write(data, 0, sizeInBytes);
 			}, "chunkData", sizeInBytes);
 
@@ -260,9 +262,11 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 				var sizeInBytes = chunk.Key.SizeInBytes;
 				var data = new byte[sizeInBytes];
 
-				// The value streams are read eagerly into memory here, and short reads leave zero
-				// padding, as with the single-chunk upload.
-				chunk.Value.Read(data, 0, sizeInBytes);
+				// The value streams are read eagerly into memory here, until each chunk is full or
+				// its stream ends, as with the single-chunk upload.
+				int totalRead = 0, read;
+				while (totalRead < sizeInBytes && (read = chunk.Value.Read(data, totalRead, sizeInBytes - totalRead)) > 0)
+					totalRead += read;
 				request.AddFile(name, data, name);
 			}
 

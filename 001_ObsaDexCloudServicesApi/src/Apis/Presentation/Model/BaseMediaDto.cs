@@ -25,6 +25,11 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation.Model
 
 		public bool Equals(BaseMediaDto other)
 		{
+			if (other == null)
+			{
+				return false;
+			}
+
 			return string.Equals(Hash, other.Hash) &&
 			       string.Equals(StorageFileId, other.StorageFileId) &&
 			       string.Equals(QuizId, other.QuizId) &&

@@ -18,6 +18,11 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation.Model
 
 		public bool Equals(BaseUserDto other)
 		{
+			if (other == null)
+			{
+				return false;
+			}
+
 			return string.Equals(ObsaDexId, other.ObsaDexId) &&
 			       string.Equals(EmailAddress, other.EmailAddress) &&
 			       string.Equals(DisplayName, other.DisplayName) &&
