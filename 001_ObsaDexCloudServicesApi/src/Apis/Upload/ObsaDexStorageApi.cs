@@ -226,11 +226,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 			{
 				var data = new byte[sizeInBytes];
 
-				// Read may return fewer bytes than asked, so it reads until the chunk is full or
-				// the stream ends.
-				int totalRead = 0, read;
-				while (totalRead < sizeInBytes && (read = stream.Read(data, totalRead, sizeInBytes - totalRead)) > 0)
-					totalRead += read;
+				FillFromStream(stream, data);
 				s.Write(data, 0, sizeInBytes);
 			}, "chunkData", sizeInBytes);
 
@@ -262,16 +258,24 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 				var sizeInBytes = chunk.Key.SizeInBytes;
 				var data = new byte[sizeInBytes];
 
-				// The value streams are read eagerly into memory here, until each chunk is full or
-				// its stream ends, as with the single-chunk upload.
-				int totalRead = 0, read;
-				while (totalRead < sizeInBytes && (read = chunk.Value.Read(data, totalRead, sizeInBytes - totalRead)) > 0)
-					totalRead += read;
+				// The value streams are read eagerly into memory here, as with the single-chunk upload.
+				FillFromStream(chunk.Value, data);
 				request.AddFile(name, data, name);
 			}
 
 			var response = await _restClient.AuthenticateAndExecuteTaskAsync(request, _accessTokenProvider).ConfigureAwait(false);
 			HandleErrorResponses(response, HttpStatusCode.NoContent);
+		}
+
+		/// <summary>
+		/// Read may return fewer bytes than asked, so this reads until the buffer is full or the
+		/// stream ends.
+		/// </summary>
+		private static void FillFromStream(IReadOnlyStreamWrap stream, byte[] data)
+		{
+			int totalRead = 0, read;
+			while (totalRead < data.Length && (read = stream.Read(data, totalRead, data.Length - totalRead)) > 0)
+				totalRead += read;
 		}
 
 		/// <summary>
