@@ -138,9 +138,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
 				case HttpStatusCode.BadRequest:
 				case HttpStatusCode.NotFound:
 					throw new EntityNotFoundException("group was not found");
-				// HttpStatusCode in this framework has no named member for 422, so the number is
-				// cast.
-				case (HttpStatusCode) 422:
+				case WebDAVStatusCodes.UnprocessableEntity:
 					throw new ArgumentException("media was not found");
 				case HttpStatusCode.OK:
 				case HttpStatusCode.NoContent:

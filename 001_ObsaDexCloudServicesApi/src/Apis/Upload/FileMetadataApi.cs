@@ -18,11 +18,6 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 	/// </summary>
 	public class FileMetadataApi : IFileMetadataApi
 	{
-		/// <summary>
-		/// 422 has no named HttpStatusCode member in this framework, so it is cast from the number.
-		/// </summary>
-		private const HttpStatusCode UnprocessableEntity = (HttpStatusCode)422;
-
 		private readonly IOauth2AccessTokenProvider _oauth2AccessTokenProvider;
 		private readonly IRestClient _restClient;
 
@@ -120,7 +115,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 			switch (response.StatusCode)
 			{
 				case HttpStatusCode.Unauthorized: throw new UnauthorizedException(response.ToErrorString());
-				case UnprocessableEntity: throw new RequestFormatException(response.ToErrorString());
+				case WebDAVStatusCodes.UnprocessableEntity: throw new RequestFormatException(response.ToErrorString());
 				case HttpStatusCode.NotFound: throw new IdNotFoundException(response.ToErrorString());
 				case HttpStatusCode.Forbidden: throw new ForbiddenException(response.ToErrorString());
 				default:

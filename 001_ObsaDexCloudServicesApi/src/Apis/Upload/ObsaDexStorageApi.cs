@@ -403,8 +403,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 		}
 
 		/// <summary>
-		/// Maps any status not listed in expected to a typed exception; 422 has no HttpStatusCode
-		/// member, so it is cast from its number.
+		/// Maps any status not listed in expected to a typed exception.
 		/// </summary>
 		private static void HandleErrorResponses(IRestResponse response, params HttpStatusCode[] expected)
 		{
@@ -417,7 +416,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 			{
 				case HttpStatusCode.Unauthorized:
 					throw new Apis.Errors.UnauthorizedException(response.ToErrorString());
-				case (HttpStatusCode)422:
+				case WebDAVStatusCodes.UnprocessableEntity:
 					throw new RequestFormatException(response.ToErrorString());
 				case HttpStatusCode.NotFound:
 					throw new InvalidCloudFileException(response.ToErrorString());

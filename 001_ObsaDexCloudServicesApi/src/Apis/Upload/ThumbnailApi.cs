@@ -109,7 +109,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 			{
 				case HttpStatusCode.Unauthorized:
 					throw new UnauthorizedException(response.ToErrorString());
-				case (HttpStatusCode)422:
+				case WebDAVStatusCodes.UnprocessableEntity:
 					throw new RequestFormatException(response.ToErrorString());
 				case HttpStatusCode.NotFound:
 					throw new IdNotFoundException(response.ToErrorString());
