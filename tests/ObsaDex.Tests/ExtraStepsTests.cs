@@ -61,7 +61,7 @@ namespace ObsaDex.Tests
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
             var start = new ProcessStartInfo("mono",
-                $"{Path.Combine(root, "002_ExtraSteps", "bin", configuration, "net48", "ExtraSteps.exe")} {argument}")
+                $"{Path.Combine(root, "ExtraSteps", "bin", configuration, "net48", "ExtraSteps.exe")} {argument}")
             {
                 WorkingDirectory = _folder
             };
